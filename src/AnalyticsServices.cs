@@ -60,7 +60,7 @@ public static class AnalyticsServices
         AppsFlyer.trackRichEvent(e, appsFlyParameters);
     }
 
-    public static void TrackEvent(string e, string productId)
+    public static void TrackEvent(string e, object productId)
     {
         // Used for store events tied to one product; the id is sent under the key "Product_ID".
         Dictionary<string, object> productParameter = new Dictionary<string, object>() { { "Product_ID", productId } };

@@ -26,16 +26,12 @@ public class BackgroundMusicControl : MonoBehaviour {
 		_fadeIn = false;
 	}
 
-	/// <summary>
-	/// VolumeOn sets the flag that zeroes volume and VolumeOff sets the one that restores
-	/// TargetVol; the names are crossed against the effect.
-	/// </summary>
 	public static void VolumeOn(){
-		_volOff = true;
+		_volOn = true;
 	}
 
 	public static void VolumeOff(){
-		_volOn = true;
+		_volOff = true;
 	}
 
 	void Update(){

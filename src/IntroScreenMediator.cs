@@ -42,7 +42,7 @@ public class IntroScreenMediator : BaseMediator, ISceneMediator {
 		this.Init();
 		// Invoke finds the method by the name held in CALL_SETUP_SCENE_FUNCTION, so the button
 		// animation starts after CALL_SETUP_SCENE_TIME.
-		this.Invoke(this.CALL_SETUP_SCENE_FUNCTION, this.CALL_SETUP_SCENE_TIME);
+		this.Invoke(CALL_SETUP_SCENE_FUNCTION, CALL_SETUP_SCENE_TIME);
 	}
 
 	void Init() {
@@ -66,7 +66,7 @@ public class IntroScreenMediator : BaseMediator, ISceneMediator {
 		// The sign-in button appears at once and the guest button follows after
 		// CALL_SETUP_SCENE_TIME, so they pop in one after the other.
 		this.FBLoginButton.GetComponent<AnimAlphaScale>().AnimOpening(0);
-		this.PlayAsGuestButton.GetComponent<AnimAlphaScale>().AnimOpening(this.CALL_SETUP_SCENE_TIME);
+		this.PlayAsGuestButton.GetComponent<AnimAlphaScale>().AnimOpening(CALL_SETUP_SCENE_TIME);
 	}
 
 	public override void ChangeOrientation() {
@@ -117,8 +117,8 @@ public class IntroScreenMediator : BaseMediator, ISceneMediator {
 			this._facebookMgr.LoginToFB();
 		} else {
 			// Without a connection, a prompt is shown instead of attempting login.
-			this.PromptWindowPanel.Label_02.text = this.PROMPT_TEXT_DEFAULT_TITLE;
-			this.PromptWindowPanel.Label_01.text = this.PROMPT_TEXT_NO_NETWORK;
+			this.PromptWindowPanel.Label_02.text = PROMPT_TEXT_DEFAULT_TITLE;
+			this.PromptWindowPanel.Label_01.text = PROMPT_TEXT_NO_NETWORK;
 			UtilityHelper.OpenCloseModelWindow(this.PromptWindowPanel, true);
 		}
 	}

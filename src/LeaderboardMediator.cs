@@ -69,6 +69,13 @@ public class LeaderboardMediator : BaseMediator, ISceneMediator {
 	}
 
 	/// <summary>
+	/// Continues from the help window.
+	/// </summary>
+	public void OnContinueHelp(){
+		UtilityHelper.OpenCloseModelWindow(HelpPanelWindow, false);
+	}
+
+	/// <summary>
 	/// Handles the share results button.
 	/// </summary>
 	public void OnClickOpenShareWindow(){
