@@ -219,6 +219,9 @@ namespace UnityEngine
         public static int FrameCount { get; private set; }
         public static bool QuitRequested { get; internal set; }
         public static event Action Resetting;
+        public static IEnumerable<GameObject> Objects { get { return objects.ToList(); } }
+        /// <summary>A prefab or template: it runs no scripts, its clones are live.</summary>
+        public static T MakePrefab<T>(T c) where T : Component { c.gameObject.prefab = true; return c; }
 
         /// <summary>Runs an action at the start of the next frame (SDK callbacks).</summary>
         public static void Later(Action a) { later.Add(a); }
@@ -245,7 +248,7 @@ namespace UnityEngine
 
         public static void LoadScene(string name)
         {
-            foreach (var g in objects.Where(g => g.transform.parent == null && !g.keep && !g.prefab).ToList()) Kill(g);
+            foreach (var g in objects.Where(g => g.transform.parent == null && !g.keep).ToList()) Kill(g);
             CurrentScene = name;
             Build(Scenes[name]);
         }
