@@ -229,7 +229,7 @@ namespace UnityEngine
         /// <summary>Clears every object and the engine's state, for a fresh start.</summary>
         public static void Reset()
         {
-            foreach (var g in objects.ToList()) g.destroyed = true;
+            foreach (var g in objects.Where(g => g.transform.parent == null).Reverse().ToList()) Kill(g);
             objects.Clear(); destroyQueue.Clear(); invokes.Clear(); routines.Clear(); later.Clear();
             pendingScene = CurrentScene = null; QuitRequested = false; loading = false; FrameCount = 0;
             Time.Reset(); Screen.Reset(); Input.Reset(); Application.Reset(); PlayerPrefs.Reset();
