@@ -125,6 +125,7 @@ public static class Player
         var toggle = g.GetComponent<UIToggle>();
         if (toggle != null) parts.Add(toggle.value ? "[on]" : "[toggle]");
         if (g.GetComponent<ModalWindowPanel>() != null || g.GetComponent<TutorialPanel>() != null) parts.Add("[window]");
+        if (parts.Count == 0 && (sprite != null || g.GetComponent<UI2DSprite>() != null)) parts.Add("[image]");
         if (parts.Count > 0) sb.Append(new string(' ', depth * 2)).Append(g.name).Append(": ").AppendLine(string.Join(" ", parts));
         for (int i = 0; i < g.transform.childCount; i++) Describe(g.transform.GetChild(i).gameObject, parts.Count > 0 ? depth + 1 : depth, sb);
     }
