@@ -190,9 +190,10 @@ public class FacebookManager : MonoBehaviour
         {
             Debug.Log("------- User cancelled login");
   
-            _loginCompleted = false;
+            // The sign-in is answered, though not signed in, so the scene goes on.
+            _loginCompleted = true;
 
-            GetLoginStatus(string.Empty, _loginCompleted);
+            GetLoginStatus(string.Empty, false);
         }
     }
 

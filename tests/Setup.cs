@@ -89,6 +89,6 @@ public abstract class PuzzleTest : GameTest
     {
         for (int k = 0; k < count; k++)
             Model.UserGames.Add("0-Easy-" + (200 + k), new GameInfoVO("Easy", (200 + k).ToString(), System.DateTime.Now.AddDays(-k - 1).ToString(),
-                System.DateTime.Now.ToString(), 0, GameInfoVO.eBoxType.TEXT, false, "00:05:0" + k) { Score = "1500" });
+                System.DateTime.Now.ToString(), 0, GameInfoVO.eBoxType.TEXT, k == count - 1, System.TimeSpan.FromSeconds(600 - 7 * k).ToString()) { Score = "1500" });
     }
 }
