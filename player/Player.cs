@@ -116,6 +116,14 @@ public static class Player
         if (!g.activeInHierarchy) return;
         var panel = g.GetComponent<BlocksPanel>();
         if (panel != null && panel.transform.Cast<Transform>().Any(t => t.name.StartsWith("Block: "))) { Board(panel, sb); return; }
+        var pad = g.GetComponent<NumPadPanel>();
+        if (pad != null && g.transform.childCount > 0)
+        {
+            var keys = g.transform.Cast<Transform>().Where(t => t.gameObject.activeSelf).Select(t => t.GetComponent<UIToggle>().value ? "[" + t.name + "]"
+                : pad.DisabledValues.Contains(t.name) ? t.name + "*" : t.name);
+            sb.Append(new string(' ', depth * 2)).AppendLine("numpad (tap a digit; * used up): " + string.Join(" ", keys));
+            return;
+        }
         var parts = new List<string>();
         var label = g.GetComponent<UILabel>();
         if (label != null && label.text.Length > 0 && label.text != g.transform.parent?.name) parts.Add("\"" + label.text.Replace("\n", " ") + "\"");

@@ -243,7 +243,8 @@ namespace UnityEngine
     public class AudioClip : Object { }
     public class AudioSource : Behaviour
     {
-        public float volume = 1;
+        float _volume = 1;
+        public float volume { get { return _volume; } set { _volume = Math.Clamp(value, 0f, 1f); } }
         public void PlayOneShot(AudioClip clip) { }
     }
 

@@ -134,6 +134,27 @@ public class MenuTests : PuzzleTest
     }
 
     [Fact]
+    public void AdsPauseTheMusicAndMusicSwitchedOffStaysOff()
+    {
+        var controller = Get<GameController>("GameController");
+        var music = Get<AudioSource>("BackgroundMusic");
+        AudioManager.SetBGMusicState(true);
+        Do("wait 7");
+        controller.PauseMusic(true);
+        Do("wait 0.1");
+        Assert.Equal(0, music.volume);
+        controller.PauseMusic(false);
+        Do("wait 0.1");
+        Assert.Equal(0.65f, music.volume);
+        AudioManager.SetBGMusicState(false);
+        Do("wait 7");
+        controller.PauseMusic(true);
+        controller.PauseMusic(false);
+        Do("wait 0.1");
+        Assert.Equal(0, music.volume);
+    }
+
+    [Fact]
     public void BackKeyOpensTheExitWindowCancelClosesOkQuits()
     {
         Do("key Escape");

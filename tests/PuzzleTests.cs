@@ -204,18 +204,22 @@ public class PuzzleTests : PuzzleTest
         Assert.Equal(GameController.SCENE_BEST_TIMES, EngineLoop.CurrentScene);
     }
 
-    [Fact]
-    public void FeedbackWindowAfterTheSecondCompletion()
+    [Theory]
+    [InlineData("Button_01", true, false)]
+    [InlineData("Button_03", false, true)]
+    [InlineData("Button_04", false, false)]
+    public void FeedbackWindowAfterTheSecondCompletion(string button, bool rated, bool askAgain)
     {
         Completed(1);
         Play();
         FillLast();
         CloseAchievements();
         Do("tap CompletePanelWindow/Button_02");
-        Assert.True(Get<ModalWindowPanel>("FeedbackWindow").ShowPanel);
-        Do("tap FeedbackWindow/Button_01");
-        Assert.Contains("[url] " + GameModel.URL_TALBELIX_SUDOKU_FEEDBACK, Device.Events);
-        Assert.False(Model.OpenFeedbackReviewWindow);
+        Assert.True(Shown("FeedbackWindow"));
+        Do("tap FeedbackWindow/" + button);
+        Assert.Equal(rated, Device.Events.Contains("[url] " + GameModel.URL_TALBELIX_SUDOKU_FEEDBACK));
+        Assert.Equal(askAgain, Model.OpenFeedbackReviewWindow);
+        Assert.False(Shown("FeedbackWindow"));
     }
 
     [Fact]
