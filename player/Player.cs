@@ -18,6 +18,7 @@ public static class Player
         Device.Print = Console.WriteLine;
         var seed = Environment.GetEnvironmentVariable("SUDOKU_SEED");
         if (seed != null) UnityEngine.Random.Source = new System.Random(int.Parse(seed));
+        Facebook.Unity.FB.LocalUserId = Environment.GetEnvironmentVariable("SUDOKU_FB_USER") ?? Facebook.Unity.FB.LocalUserId;
         Boot(Environment.GetEnvironmentVariable("SUDOKU_PREFS") ?? "sudoku.prefs.json");
         Console.WriteLine(Show(null));
         string line;
@@ -39,7 +40,7 @@ public static class Player
         EngineLoop.Reset();
         PlayerPrefs.FilePath = prefsFile;
         Scenes.Register();
-        EngineLoop.LoadScene(GameController.SCENE_MAIN);
+        EngineLoop.LoadScene(Scenes.MAIN);
         Run(SETTLE);
     }
 

@@ -9,11 +9,11 @@ using UnityEngine;
 
 public static class Scenes
 {
-    public const string OPTIONS = "OptionsScene", LEADERBOARD = "LeaderboardScene", DESIGNER = "DesignerScene";
+    public const string MAIN = "MainScene", OPTIONS = "OptionsScene", LEADERBOARD = "LeaderboardScene", DESIGNER = "DesignerScene";
 
     public static void Register()
     {
-        EngineLoop.Scenes[GameController.SCENE_MAIN] = Main;
+        EngineLoop.Scenes[MAIN] = Main;
         EngineLoop.Scenes[GameController.SCENE_INTRO] = Intro;
         EngineLoop.Scenes[GameController.SCENE_PUZZLE_MENU] = Menu;
         EngineLoop.Scenes[GameController.SCENE_GAMEPLAY] = Game;

@@ -9,7 +9,6 @@ using UnityEngine.SceneManagement;
 /// analytics, and opens the intro scene.
 /// </summary>
 public class GameController : MonoBehaviour {
-	public const string SCENE_MAIN = "MainScene";
 	public const string SCENE_INTRO = "IntroScene";
 	public const string SCENE_PUZZLE_MENU = "PuzzleMenuScene";
 	public const string SCENE_GAMEPLAY = "GameScene";
