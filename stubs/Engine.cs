@@ -150,7 +150,6 @@ namespace UnityEngine
         {
             EngineLoop.invokes.Add(new EngineLoop.Timed { owner = this, method = method, at = Time.time + time, repeat = repeat });
         }
-        public void CancelInvoke() { EngineLoop.invokes.RemoveAll(i => i.owner == (object)this); }
 
         public Coroutine StartCoroutine(IEnumerator routine) { return EngineLoop.Start(this, routine, null); }
         public Coroutine StartCoroutine(string method, object value = null)
@@ -162,7 +161,6 @@ namespace UnityEngine
         public void StopCoroutine(string method) { EngineLoop.routines.RemoveAll(r => r.owner == (object)this && r.name == method); }
         public void StopCoroutine(IEnumerator routine) { EngineLoop.routines.RemoveAll(r => r.routine == routine); }
         public void StopCoroutine(Coroutine c) { EngineLoop.routines.Remove(c); }
-        public void StopAllCoroutines() { EngineLoop.routines.RemoveAll(r => r.owner == (object)this); }
     }
 
     public class Coroutine

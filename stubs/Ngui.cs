@@ -87,7 +87,7 @@ public class UISprite : UIWidget
 }
 
 public class UI2DSprite : UIWidget { public Sprite sprite2D; }
-public class UIInput : MonoBehaviour { public string value = string.Empty; }
+public class UIInput : MonoBehaviour { }
 public class UIScrollBar : MonoBehaviour { }
 
 public class UIButtonColor : MonoBehaviour
@@ -100,10 +100,8 @@ public class UIButtonColor : MonoBehaviour
 
 public class UIButton : UIButtonColor
 {
-    public static UIButton current;
     public List<EventDelegate> onClick = new List<EventDelegate>();
     public string normalSprite = string.Empty, pressedSprite = string.Empty;
-    public bool isEnabled { get { return enabled; } set { enabled = value; } }
 }
 
 public class UIEventTrigger : MonoBehaviour
@@ -161,7 +159,6 @@ public class UIGrid : UIWidgetContainer { }
 public class UIPopupList : UIWidgetContainer
 {
     public static bool isOpen;
-    public static UIPopupList current;
     public int fontSize;
     [SerializeField] string mSelected = string.Empty;
     public List<EventDelegate> onChange = new List<EventDelegate>();
@@ -170,17 +167,13 @@ public class UIPopupList : UIWidgetContainer
     {
         if (mSelected == v) return;
         mSelected = v;
-        if (!notify) return;
-        current = this;
-        EventDelegate.Execute(onChange);
-        current = null;
+        if (notify) EventDelegate.Execute(onChange);
     }
 }
 
 /// <summary>Tweens run on game time: after the delay, over the duration, along the curve.</summary>
 public abstract class UITweener : MonoBehaviour
 {
-    public static UITweener current;
     public float delay, duration = 1;
     public AnimationCurve animationCurve = new AnimationCurve(new Keyframe(0, 0), new Keyframe(1, 1));
     public List<EventDelegate> onFinished = new List<EventDelegate>();
@@ -191,7 +184,6 @@ public abstract class UITweener : MonoBehaviour
 
     public void ResetToBeginning() { mStarted = false; OnUpdate(animationCurve.Evaluate(0)); }
     public void PlayForward() { mStarted = false; enabled = true; }
-    public void AddOnFinished(EventDelegate d) { onFinished.Add(d); }
     public void AddOnFinished(EventDelegate.Callback c) { onFinished.Add(new EventDelegate(c)); }
 
     void Update()
@@ -202,9 +194,7 @@ public abstract class UITweener : MonoBehaviour
         OnUpdate(animationCurve.Evaluate(f));
         if (f < 1) return;
         enabled = false;
-        current = this;
         EventDelegate.Execute(onFinished);
-        current = null;
     }
 
     public static T Begin<T>(GameObject go, float duration) where T : UITweener
@@ -296,7 +286,7 @@ public static class NGUITouch
         if (!click || !go.activeInHierarchy) return;
         foreach (var c in go.components.ToList())
         {
-            if (c is UIButton b && b.isEnabled) { UIButton.current = b; EventDelegate.Execute(b.onClick); UIButton.current = null; }
+            if (c is UIButton b && b.enabled) EventDelegate.Execute(b.onClick);
             if (c is UIToggle g && g.enabled) g.value = !g.value;
             if (c is UIEventTrigger t && t.enabled) Fire(t, t.onClick);
         }
