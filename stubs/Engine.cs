@@ -216,7 +216,6 @@ namespace UnityEngine
         public static string CurrentScene { get; private set; }
         public static int FrameCount { get; private set; }
         public static bool QuitRequested { get; internal set; }
-        public static event Action Resetting;
         public static IEnumerable<GameObject> Objects { get { return objects.ToList(); } }
         /// <summary>A prefab or template: it runs no scripts, its clones are live.</summary>
         public static T MakePrefab<T>(T c) where T : Component { c.gameObject.prefab = true; return c; }
@@ -231,7 +230,6 @@ namespace UnityEngine
             objects.Clear(); destroyQueue.Clear(); invokes.Clear(); routines.Clear(); later.Clear();
             pendingScene = CurrentScene = null; QuitRequested = false; loading = false; FrameCount = 0;
             Time.Reset(); Screen.Reset(); Input.Reset(); Application.Reset(); PlayerPrefs.Reset();
-            Resetting?.Invoke();
         }
 
         /// <summary>Builds objects as a scene file would: Awake runs after all fields are set.</summary>
@@ -273,7 +271,7 @@ namespace UnityEngine
             EndFrame();
         }
 
-        internal static void EndFrame()
+        static void EndFrame()
         {
             while (destroyQueue.Count > 0)
             {
