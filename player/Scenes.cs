@@ -18,8 +18,8 @@ public static class Scenes
         EngineLoop.Scenes[GameController.SCENE_PUZZLE_MENU] = Menu;
         EngineLoop.Scenes[GameController.SCENE_GAMEPLAY] = Game;
         EngineLoop.Scenes[GameController.SCENE_BEST_TIMES] = BestTimes;
-        EngineLoop.Scenes[OPTIONS] = () => Mediator<OptionsMediator>("Options");
-        EngineLoop.Scenes[LEADERBOARD] = () => Mediator<LeaderboardMediator>("Leaderboard");
+        EngineLoop.Scenes[OPTIONS] = () => StopTweens(Make<OptionsMediator>("Options"));
+        EngineLoop.Scenes[LEADERBOARD] = () => StopTweens(Make<LeaderboardMediator>("Leaderboard"));
         EngineLoop.Scenes[DESIGNER] = Designer;
     }
 
@@ -110,13 +110,6 @@ public static class Scenes
         foreach (var t in root.GetComponentsInChildren<UITweener>(true)) t.enabled = false;
     }
 
-    static T Mediator<T>(string name) where T : BaseMediator
-    {
-        var m = Make<T>(name);
-        StopTweens(m);
-        return m;
-    }
-
     static void Main()
     {
         var gc = Make<GameController>("GameController");
@@ -178,8 +171,6 @@ public static class Scenes
         var candidates = (UITable)typeof(Box).GetField("boxCandidates", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(box);
         for (int i = 1; i <= 9; i++) Candidate("c" + i, candidates.transform);
         Template(m.BlocksPanel.blockTemplate, templates).gameObject.AddComponent<UITable>();
-        Template(m.BlocksPanel.alphaTween, templates);
-        Template(m.BlocksPanel.blocksTable, templates);
 
         var button = Template(m.NumPadPanel.numPadButton, templates);
         Make<UILabel>("Label", button.transform);
