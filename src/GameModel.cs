@@ -443,8 +443,8 @@ public class GameModel : Singleton<GameModel> {
         for(int i = 0; i < arrayGameVO.Length; ++i)
         {
             GameInfoVO gameVO = arrayGameVO[i];
-            // A game counts as complete if it has either a non-zero score or a completion time.
-            if(gameVO.Score != GameInfoVO.SCORE_ZERO || UtilityHelper.NormalNull(gameVO.TimeCompleted) != string.Empty)
+            // A game counts as complete if it has either a non-zero score or a completion time (00:00:00 is none).
+            if(gameVO.Score != GameInfoVO.SCORE_ZERO || (UtilityHelper.NormalNull(gameVO.TimeCompleted) != string.Empty && gameVO.TimeCompleted != "00:00:00"))
             {
                 completeGames++;
             }

@@ -44,8 +44,11 @@ public class MenuTests : PuzzleTest
     [Fact]
     public void AdWindowGatesNewPuzzlesAfterTheFreeGames()
     {
-        Completed(3);
-        Do("tap PlayAsGuestButton", "tap PlayNowButton", "tap Button_01");
+        Completed(2);
+        Do("tap PlayAsGuestButton", "tap PlayNowButton", "tap Button_03", "tap BackButton", "tap PlayNowButton", "tap Button_01");
+        Assert.Equal(GameController.SCENE_GAMEPLAY, EngineLoop.CurrentScene);
+        Completed(3, 2);
+        Do("tap BackButton", "tap PlayNowButton", "tap Button_01");
         Assert.True(Shown("AdPanelWindow"));
         Do("tap AdPanelWindow/Button_03");
         Assert.False(Shown("AdPanelWindow"));

@@ -85,9 +85,9 @@ public abstract class PuzzleTest : GameTest
     }
 
     /// <summary>Completed games in the history, as earlier sessions would leave them.</summary>
-    protected static void Completed(int count)
+    protected static void Completed(int count, int from = 0)
     {
-        for (int k = 0; k < count; k++)
+        for (int k = from; k < count; k++)
             Model.UserGames.Add("0-Easy-" + (200 + k), new GameInfoVO("Easy", (200 + k).ToString(), System.DateTime.Now.AddDays(-k - 1).ToString(),
                 System.DateTime.Now.ToString(), 0, GameInfoVO.eBoxType.TEXT, k == count - 1, System.TimeSpan.FromSeconds(600 - 7 * k).ToString()) { Score = "1500" });
     }
