@@ -20,6 +20,7 @@ public static class Player
         if (seed != null) UnityEngine.Random.Source = new System.Random(int.Parse(seed));
         Facebook.Unity.FB.LocalUserId = Environment.GetEnvironmentVariable("SUDOKU_FB_USER") ?? Facebook.Unity.FB.LocalUserId;
         Boot(Environment.GetEnvironmentVariable("SUDOKU_PREFS") ?? "sudoku.prefs.json");
+        Facebook.Unity.FB.CancelLogin = Facebook.Unity.FB.LocalUserId.Length == 0;
         Console.WriteLine(Show(null));
         string line;
         while (!EngineLoop.QuitRequested && (line = Console.ReadLine()) != null)
@@ -74,8 +75,9 @@ public static class Player
             case "network":
                 Application.internetReachability = arg == "off" ? NetworkReachability.NotReachable : NetworkReachability.ReachableViaLocalAreaNetwork;
                 break;
+            case "ads": IronSource.AdReady = arg != "none"; break;
             case "quit": EngineLoop.Quit(); return "bye";
-            default: return "commands: tap NAME, press NAME NAME, key W|Escape, wait SECONDS, show [NAME], scene NAME, rotate, network on|off, quit";
+            default: return "commands: tap NAME, press NAME NAME, key W|Escape, wait SECONDS, show [NAME], scene NAME, rotate, network on|off, ads ready|none, quit";
         }
         Run(SETTLE);
         return EngineLoop.QuitRequested ? "the app quit" : string.Empty;
@@ -126,15 +128,23 @@ public static class Player
             return;
         }
         var parts = new List<string>();
-        var label = g.GetComponent<UILabel>();
+        // NGUI draws nothing for a disabled or fully transparent widget.
+        var widget = g.GetComponent<UIWidget>();
+        bool drawn = widget != null && widget.enabled && widget.alpha > 0;
+        var label = drawn ? widget as UILabel : null;
         if (label != null && label.text.Length > 0 && label.text != g.transform.parent?.name) parts.Add("\"" + label.text.Replace("\n", " ") + "\"");
-        var sprite = g.GetComponent<UISprite>();
+        var sprite = drawn ? widget as UISprite : null;
         if (sprite != null && sprite.spriteName.Length > 0) parts.Add("sprite=" + sprite.spriteName);
-        if (g.GetComponent<UIButton>() != null) parts.Add("[button]");
+        var c = drawn ? widget.color : Color.white;
+        if (c.r < 1 || c.g < 1 || c.b < 1 || c.a < 1) parts.Add("color=#" + string.Concat(new[] { c.r, c.g, c.b, c.a }.Select(v => ((int)Math.Round(v * 255)).ToString("X2"))));
+        var popup = g.GetComponent<UIPopupList>();
+        if (popup != null) parts.Add("value=\"" + popup.value + "\"");
+        var button = g.GetComponent<UIButton>();
+        if (button != null) parts.Add("[button" + string.Concat(button.onClick.Select(d => " " + d)) + "]");
         var toggle = g.GetComponent<UIToggle>();
         if (toggle != null) parts.Add(toggle.value ? "[on]" : "[toggle]");
         if (g.GetComponent<ModalWindowPanel>() != null || g.GetComponent<TutorialPanel>() != null) parts.Add("[window]");
-        if (parts.Count == 0 && (sprite != null || g.GetComponent<UI2DSprite>() != null)) parts.Add("[image]");
+        if (parts.Count == 0 && drawn && (sprite != null || widget is UI2DSprite)) parts.Add("[image]");
         if (parts.Count > 0) sb.Append(new string(' ', depth * 2)).Append(g.name).Append(": ").AppendLine(string.Join(" ", parts));
         for (int i = 0; i < g.transform.childCount; i++) Describe(g.transform.GetChild(i).gameObject, parts.Count > 0 ? depth + 1 : depth, sb);
     }
@@ -149,7 +159,7 @@ public static class Player
             var box = panel.GetBox(i);
             string v = box.BoxValue;
             sb.Append(v == GameDataManager.GetBlank() ? " . " : box.IsBoxFound ? " " + v + " " : "(" + v + ")");
-            if (box.IsIncorrect) sb.Append('!');
+            if (box.IsIncorrect && v != GameDataManager.GetBlank()) sb.Append('!');
             if (i % 9 == 8) sb.AppendLine();
             var shown = box.IsBoxCandidatesOn ? Enumerable.Range(1, 9).Where(n => box.HasCandidate(n.ToString())).ToList() : new List<int>();
             if (shown.Count > 0) marks.Add("r" + (i / 9) + "c" + (i % 9) + "=" + string.Join("", shown));

@@ -204,6 +204,7 @@ public static class Scenes
     {
         var m = Make<BestTimesMediator>("BestTimes");
         m.ScoresListTemplate = EngineLoop.MakePrefab(m.ScoresListTemplate);
+        m.ScoresListTemplate.Image_01.gameObject.SetActive(false);
         m.AchieveListTemplate = EngineLoop.MakePrefab(m.AchieveListTemplate);
         Add<AnimAlphaScale>(m.AchieveListTemplate, m.ScoresBackground);
         StopTweens(m);

@@ -34,6 +34,8 @@ public class EventDelegate
         return d;
     }
 
+    public override string ToString() { return mMethodName ?? mCallback.Method.Name; }
+
     public void Execute()
     {
         if (mCallback != null) { mCallback(); return; }

@@ -20,7 +20,7 @@ public class BestTimesTests : PuzzleTest
         Assert.Equal("Easy", scores[0].Label_02.text);
         Assert.Equal(System.DateTime.Now.AddDays(-30).ToString("MMM, dd, yyyy"), scores[0].Label_01.text);
         Assert.True(scores[0].Image_01.gameObject.activeSelf);
-        Assert.Single(scores, r => r.Image_01.gameObject.activeSelf);
+        Assert.Single(rows, r => r.Image_01.gameObject.activeSelf);
 
         var achievements = Get<UIGrid>("AchieveListGrid").GetChildList().Select(t => t.GetComponent<ListEntryItem>()).ToList();
         Assert.Equal("Solve 200 Expert puzzles.", achievements[0].Label_01.text);

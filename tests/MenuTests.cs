@@ -65,8 +65,7 @@ public class MenuTests : PuzzleTest
     public void AnAdThatIsNotReadyStartsTheGameAtOnce()
     {
         Completed(3);
-        IronSource.AdReady = false;
-        Do("tap PlayAsGuestButton", "tap PlayNowButton", "tap Button_04", "tap AdPanelWindow/Button_02");
+        Do("ads none", "tap PlayAsGuestButton", "tap PlayNowButton", "tap Button_04", "tap AdPanelWindow/Button_02");
         Assert.DoesNotContain("[ads] interstitial ad shown", Device.Events);
         Assert.Equal("Difficulty : Expert", Get<UILabel>("StatusLabel").text);
     }

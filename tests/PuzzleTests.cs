@@ -253,7 +253,6 @@ public class PuzzleTests : PuzzleTest
         Assert.True(Get<UIButton>("TimerHiddenButton").gameObject.activeSelf);
         Do("tap TimerHiddenButton");
         var timer = Get<TimeDisplay>("ElapsedTimeLabel");
-        IronSource.AdReady = true;
         Do("tap RandomSolveButton", "tap AdPanelWindow/Button_02");
         Assert.True(timer.IsRunning);
     }
