@@ -19,8 +19,8 @@ public static class Player
         var seed = Environment.GetEnvironmentVariable("SUDOKU_SEED");
         if (seed != null) UnityEngine.Random.Source = new System.Random(int.Parse(seed));
         Facebook.Unity.FB.LocalUserId = Environment.GetEnvironmentVariable("SUDOKU_FB_USER") ?? Facebook.Unity.FB.LocalUserId;
-        Boot(Environment.GetEnvironmentVariable("SUDOKU_PREFS") ?? "sudoku.prefs.json");
         Facebook.Unity.FB.CancelLogin = Facebook.Unity.FB.LocalUserId.Length == 0;
+        Boot(Environment.GetEnvironmentVariable("SUDOKU_PREFS") ?? "sudoku.prefs.json");
         Console.WriteLine(Show(null));
         string line;
         while (!EngineLoop.QuitRequested && (line = Console.ReadLine()) != null)
