@@ -87,15 +87,9 @@ public static class Player
     public static GameObject Find(string path)
     {
         var names = path.Split('/');
-        var found = EngineLoop.Objects.LastOrDefault(g => Drawn(g) && g.name == names.Last() && Under(g.transform.parent, names, names.Length - 2));
+        var found = EngineLoop.Objects.LastOrDefault(g => g.activeInHierarchy && g.name == names.Last() && Under(g.transform.parent, names, names.Length - 2));
         if (found == null) throw new ArgumentException("nothing active named " + path);
         return found;
-    }
-
-    // NGUI draws nothing outside a panel, so a stray root copy of a popup item is not on screen.
-    static bool Drawn(GameObject g)
-    {
-        return g.activeInHierarchy && g.transform.root.GetComponent<AchievementPopupItem>() == null;
     }
 
     static bool Under(Transform t, string[] names, int i)
@@ -109,7 +103,7 @@ public static class Player
     public static string Show(GameObject root)
     {
         var sb = new StringBuilder("scene " + EngineLoop.CurrentScene + "\n");
-        var roots = root != null ? new[] { root } : EngineLoop.Objects.Where(g => g.transform.parent == null && Drawn(g));
+        var roots = root != null ? new[] { root } : EngineLoop.Objects.Where(g => g.transform.parent == null && g.activeInHierarchy);
         foreach (var g in roots) Describe(g, 0, sb);
         return sb.ToString().TrimEnd();
     }

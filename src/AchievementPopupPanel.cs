@@ -56,12 +56,13 @@ public class AchievementPopupPanel : MonoBehaviour {
 	/// </summary>
 	/// <param name="achievement">Achievement.</param>
 	public void AddAchievement(AchievementVO achievement){
-		// The template is cloned, filled in, then cloned again as a grid child, so the first copy
-		// remains as a separate object.
+		// The template is cloned, filled in, then cloned again as a grid child; the first copy is
+		// then destroyed.
 		AchievementPopupItem componentItem = Instantiate(AchievementPopupItem) as AchievementPopupItem;
 		componentItem.AchievementDescription = achievement.Description;
 		componentItem.AchievementTitle = achievement.Name;
 		AchievementPopupItem item = (NGUITools.AddChild (AchievementGrid.gameObject, componentItem.gameObject)).GetComponent<AchievementPopupItem>();
+		Destroy(componentItem.gameObject);
 		item.Setup();
 		item.ShowItem = true;
 		// AchievementClosed has no null check here, so a panel listener must be present before any

@@ -55,6 +55,7 @@ public class AdManager : MonoBehaviour
             appId = "YOUR_IRONSOURCE_APP_KEY";
 
         IronSource.Agent.init(appId, new string[] { IronSourceAdUnits.REWARDED_VIDEO, IronSourceAdUnits.INTERSTITIAL });
+        isSuperSonicInitialized = true;
 
         if (_gameModel.UseVideoAd)
         {
@@ -266,7 +267,7 @@ public class AdManager : MonoBehaviour
         Dictionary<string, object> p = new Dictionary<string, object>();
         p.Add("Message", error.getDescription());
 
-        AnalyticsServices.TrackEvent("ADS_SUPERSONIC_LOAD_INTERSTITIAL_FAILED", "Load Interstitial Ad Failed: " + p);
+        AnalyticsServices.TrackEvent("ADS_SUPERSONIC_LOAD_INTERSTITIAL_FAILED", "Load Interstitial Ad Failed: " + p["Message"]);
 
     }
 
@@ -290,7 +291,7 @@ public class AdManager : MonoBehaviour
         Dictionary<string, object> p = new Dictionary<string, object>();
         p.Add("Message", error.getDescription());
 
-        AnalyticsServices.TrackEvent("ADS_SUPERSONIC_SHOW_INTERSTITIAL_FAILED", "Show Interstitial Ad Failed: " + p);
+        AnalyticsServices.TrackEvent("ADS_SUPERSONIC_SHOW_INTERSTITIAL_FAILED", "Show Interstitial Ad Failed: " + p["Message"]);
 
         //try to load another if it was not available in the first place
         IronSource.Agent.loadInterstitial();

@@ -107,6 +107,7 @@ public class AnimAlphaScale : MonoBehaviour {
 			AudioManager.PlayAudio(AudioManager.SFX_TOUCH_NUMPAD);
 		}
 
-		this.StopCoroutine("OnStartAnim");
+		// Ends only this coroutine; stopping by name would also cancel a newer opening's sound.
+		yield break;
 	}
 }

@@ -43,7 +43,11 @@ public class AudioManager : Singleton<AudioManager>
             _audioControl = audioControl;
         }
 
-        if (PlayerPrefs.HasKey(SOUND_TOGGLE))
+        if (ReferenceEquals(_audioSource, null))
+        {
+            // No source to set the effects volume on; the error is logged above.
+        }
+        else if (PlayerPrefs.HasKey(SOUND_TOGGLE))
         {
             string soundToggle = PlayerPrefs.GetString(SOUND_TOGGLE);
 

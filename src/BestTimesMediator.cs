@@ -142,12 +142,12 @@ public class BestTimesMediator : BaseMediator, ISceneMediator
     private void BuildScoreList()
     {
         GameInfoVO[] gameInfoList = _gameModel.GameList;
+        if (ReferenceEquals(gameInfoList, null)) return;
+
         // The sort is lazy and runs on each Count() and ElementAt() call below. TimeComparer
         // parses the strings as DateTime, so the order is ascending by parsed time, and empty
         // times sort first.
         var sortedList = gameInfoList.OrderBy(i => i.TimeCompleted, new TimeComparer()); 
-
-        if (ReferenceEquals(gameInfoList, null)) return;
 
         string strDifficulty = System.String.Empty;
         GameInfoVO gameInfo;
@@ -307,6 +307,13 @@ public class BestTimesMediator : BaseMediator, ISceneMediator
 
     private void UpdateAchievementList()
     {
+        // Built while empty (the no-network message shows), so there are no rows to update yet.
+        if (NoNetworkMessage.gameObject.activeSelf)
+        {
+            BuildAchievementList();
+            return;
+        }
+
         int size = _gameModel.AchievementList.Count;
         AchievementVO[] achievementArr = new AchievementVO[size];
         _gameModel.AchievementList.Values.CopyTo(achievementArr, 0);

@@ -236,9 +236,6 @@ public class Block : MonoBehaviour {
 					if(! existBox.IsBoxFound){
 						existBox.SetGuessValue(GameDataManager.GetBlank(), false);
 					    boo_cleared = true;
-					    // This break exits only the inner loop, so at most one box is cleared in
-					    // each row of the block.
-					    break;
 					}
 				}
 			}

@@ -307,11 +307,12 @@ public class BlocksPanel : MonoBehaviour {
 
             //check for value with blank or none candidate stages
             if (currentValue != originalPressedBoxValue) {
+                Box.ViewState originalViewState = _pressedBox.currentViewState;
                 _pressedBox.currentViewState = Box.ViewState.none;
                 if (_enableBlockInvalidEntry && CheckBoxBlockData (_pressedBox, _pressedBlock, currentValue)) {
                     // A rejected entry restores the view state that was cleared just above, so the
-                    // box keeps showing its old value.
-                    _pressedBox.currentViewState = Box.ViewState.displayValue;
+                    // box keeps showing its old value or candidates.
+                    _pressedBox.currentViewState = originalViewState;
                     return;
                 }
             }
@@ -784,7 +785,7 @@ public class BlocksPanel : MonoBehaviour {
         box.HandleBoxFound(value);
         box.RemoveAllCandidates();
 
-        if(value != oldValue) {
+        if(oldValue != GameDataManager.GetBlank () && value != oldValue) {
             ValueRemoved (oldValue);
         }
 
@@ -815,7 +816,7 @@ public class BlocksPanel : MonoBehaviour {
         for (int i=0;i< Rows.Count;i++) {
 
             SelectBlock = GetBlock(new GridLoc(Rows[i],currentBlock.BlockLoc.col));
-            colValueExist = SelectBlock.ClearIncorrectValueFromBlockCol(boxSolutionVal,box.BoxLoc.col);
+            colValueExist |= SelectBlock.ClearIncorrectValueFromBlockCol(boxSolutionVal,box.BoxLoc.col);
         }
 
         List<int> Cols = new List<int>(List);
@@ -823,7 +824,7 @@ public class BlocksPanel : MonoBehaviour {
         for (int i=0;i< Cols.Count;i++) {
 
             SelectBlock = GetBlock(new GridLoc(currentBlock.BlockLoc.row,Cols[i]));
-            rowValueExist = SelectBlock.ClearIncorrectValueFromBlockRow(boxSolutionVal,box.BoxLoc.row);
+            rowValueExist |= SelectBlock.ClearIncorrectValueFromBlockRow(boxSolutionVal,box.BoxLoc.row);
         }
 
         // If any duplicate was removed, the highlights are redrawn and listeners are told the

@@ -130,8 +130,12 @@ public class Box : MonoBehaviour
                 colorTween =
                     TweenColor.Begin(boxLabel.gameObject, isIncorrectAnimDuration,
                         INCORRECT_TEXT_COLOR);
-                // Each true assignment adds another finish handler to the tween returned by Begin.
-                colorTween.onFinished.Add(new EventDelegate(this, "OnFinishColorIsIncorrect"));
+                // Begin reuses the label's tween, so the finish handler is added only once.
+                EventDelegate onFinish = new EventDelegate(this, "OnFinishColorIsIncorrect");
+                if (!colorTween.onFinished.Contains(onFinish))
+                {
+                    colorTween.onFinished.Add(onFinish);
+                }
             }
             
         }
@@ -438,8 +442,8 @@ public class Box : MonoBehaviour
     }
 
     /// <summary>
-    /// The counter starts at 1 and is never reset, so only the first blink series chains up to the
-    /// maximum of 3; later calls blink once.
+    /// The counter starts at 1 and chains blinks up to the maximum of 3, then is reset for the next
+    /// series.
     /// </summary>
     void HandleFinishAnimation(bool isSelectedValue = false)
     {
@@ -450,6 +454,10 @@ public class Box : MonoBehaviour
         {
             iterateAnimateCount++;
             BlinkAnimateColor(isSelectedValue);
+        }
+        else
+        {
+            iterateAnimateCount = 1;
         }
     }
 }

@@ -41,6 +41,9 @@ public class DesignerSceneScript : MonoBehaviour {
 		if (iterateAnimateCount < iterateAnimateCountMax){
 			iterateAnimateCount++;
 			CallAnimation();
+		} else {
+			// The series is over; the next click blinks five times again.
+			iterateAnimateCount = 1;
 		}
 	}
 }

@@ -1130,6 +1130,7 @@ public class GameMediator:BaseMediator, ISceneMediator
 			PromptWindowPanel.Label_02.text = PROMPT_TEXT_DEFAULT_TITLE;
 			PromptWindowPanel.Label_01.text = PROMPT_TEXT_NO_NETWORK;
 			UtilityHelper.OpenCloseModelWindow(PromptWindowPanel, true);
+			_gameController.PauseMusic(false);
 
 			// RESET TIMER AFTER AD
 			ElapsedTimeLabel.PlayTimer(false, _currentGame.StartDateString, _currentGame.UpdateDateString);

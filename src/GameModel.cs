@@ -728,7 +728,8 @@ public class GameModel : Singleton<GameModel> {
             
             GameSetupData = _gameSetupData;
 
-            if (_gameSetupData.Score == GameInfoVO.SCORE_ZERO || UtilityHelper.NormalNull(_gameSetupData.TimeCompleted) == string.Empty)
+            // Only a game that SetCompletedGameCount does not count as complete is dropped.
+            if (_gameSetupData.Score == GameInfoVO.SCORE_ZERO && (UtilityHelper.NormalNull(_gameSetupData.TimeCompleted) == string.Empty || _gameSetupData.TimeCompleted == "00:00:00"))
             {
                 RemoveGameData(_gameSetupData);
             }

@@ -525,6 +525,8 @@ public class HomeMenuMediator : BaseMediator, ISceneMediator
 
             DifficultyPanel.ChangeTable(true);
 
+            // A portrait layout still waiting from a rotation just before would overwrite this one.
+            StopCoroutine("ResetDiffTablePortrait");
             SetTweenPosition(DifficultyPanel.DifficultyTable.gameObject, 0f, 335f);
             SetTweenPosition(DifficultyPanel.Button_05.gameObject, 0f, -51f);
             SetSize(DifficultyPanel.Button_05.gameObject, 512, 120);
@@ -931,7 +933,10 @@ public class HomeMenuMediator : BaseMediator, ISceneMediator
         _gameController.LoadNewScene(GameController.SCENE_GAMEPLAY);
 
         //Hide Banner
-        _adManager.HideBannerAd();
+        if (_adManager != null)
+        {
+            _adManager.HideBannerAd();
+        }
     }
 
     void OpenAdWindow()
@@ -1000,7 +1005,10 @@ public class HomeMenuMediator : BaseMediator, ISceneMediator
 
         _gameModel.UpdateUserDataViaHLStorage();
 
-        _adManager.HideBannerAd();
+        if (_adManager != null)
+        {
+            _adManager.HideBannerAd();
+        }
         PNLogo.gameObject.SetActive(true);
 
         RestorePurchasesWindow.Label_01.text = PROMPT_TEXT_RESTORE_SUCCESS;
@@ -1125,7 +1133,10 @@ public class HomeMenuMediator : BaseMediator, ISceneMediator
 
         _gameModel.UpdateUserDataViaHLStorage();
 
-        _adManager.HideBannerAd();
+        if (_adManager != null)
+        {
+            _adManager.HideBannerAd();
+        }
         PNLogo.gameObject.SetActive(true);
 
 
@@ -1182,7 +1193,7 @@ public class HomeMenuMediator : BaseMediator, ISceneMediator
         AnalyticsServices.TrackEvent("HOME_MENU_VIEW_AD", null);
 
 
-        bool adPlayed = _adManager.PlayAd();
+        bool adPlayed = _adManager != null && _adManager.PlayAd();
         _gameController.PauseMusic(true);
 
         if (UtilityHelper.DEBUG)
@@ -1199,6 +1210,7 @@ public class HomeMenuMediator : BaseMediator, ISceneMediator
             PromptWindowPanel.Label_02.text = PROMPT_TEXT_DEFAULT_TITLE;
             PromptWindowPanel.Label_01.text = PROMPT_TEXT_NO_NETWORK;
             UtilityHelper.OpenCloseModelWindow(PromptWindowPanel, true);
+            _gameController.PauseMusic(false);
         }
         else if (!adPlayed)
         {

@@ -59,7 +59,9 @@ public class IntroScreenMediator : BaseMediator, ISceneMediator {
 		this.PNLogo.onClick.Add(new EventDelegate(this, "OnLogoClick"));
 		this.PlayAsGuestButton.onClick.Add(new EventDelegate(this, "OnClickPlayAsGuest"));
 		this.FBLoginButton.onClick.Add(new EventDelegate(this, "OnClickLoginFB"));
-		this._gameController.OnExitApp = this.OnOpenCloseExitApp;
+		if (_gameController != null) {
+			this._gameController.OnExitApp = this.OnOpenCloseExitApp;
+		}
 	}
 
 	void CallSetupScene() {
@@ -115,7 +117,7 @@ public class IntroScreenMediator : BaseMediator, ISceneMediator {
 			// The callback is assigned before LoginToFB so the result has somewhere to go.
 			this._facebookMgr.GetLoginStatus = this.LoginStatusDelegate;
 			this._facebookMgr.LoginToFB();
-		} else {
+		} else if (this.PromptWindowPanel != null) {
 			// Without a connection, a prompt is shown instead of attempting login.
 			this.PromptWindowPanel.Label_02.text = PROMPT_TEXT_DEFAULT_TITLE;
 			this.PromptWindowPanel.Label_01.text = PROMPT_TEXT_NO_NETWORK;

@@ -36,6 +36,9 @@ public class PurchaseManager : MonoBehaviour, IStoreListener {
 		if(_storeController == null) {
 			_gameModel = Singleton<GameModel>.Instance;
 			initialize();
+		} else if(InitSuccessfulCallback != null) {
+			// Already initialized: no OnInitialized will come to answer this call.
+			InitSuccessfulCallback();
 		}
 	}
 

@@ -47,7 +47,8 @@ public class TimeDisplay : MonoBehaviour
 	public System.DateTime CountdownTime
 	{
 		get{ return this._countDownTime;}
-		set{this._countDownTime = value;}
+		// A new countdown target starts a new countdown, which can complete again.
+		set{this._countDownTime = value; this._countdownComplete = false;}
 	}
 
 	public string TextLabel 
@@ -112,10 +113,9 @@ public class TimeDisplay : MonoBehaviour
 			
 			// get the components of each value
 			float ss = this._currentElapsedTime.Seconds;
-			// TimeSpan components wrap, so hours above 23 are dropped; 90061 seconds shows as
-			// 01:01:01.
+			// Whole days count as hours, so 90061 seconds shows as 25:01:01.
 			float mm = this._currentElapsedTime.Minutes;
-			float hh = this._currentElapsedTime.Hours;
+			float hh = this._currentElapsedTime.Days * 24 + this._currentElapsedTime.Hours;
 		
 			//update label
 			this._elapsedTimeLabel.text = this._textLabel + string.Format("{0:00}:", hh) + string.Format("{0:00}:{1:00}", mm, ss); 
@@ -134,11 +134,10 @@ public class TimeDisplay : MonoBehaviour
 				if(this._currentCountdownTime.TotalSeconds > 0) 
 				{
 					// get the components of each value
-					float hh = this._currentCountdownTime.Hours;
+					float hh = this._currentCountdownTime.Days * 24 + this._currentCountdownTime.Hours;
 					float mm = this._currentCountdownTime.Minutes;
-					// TotalSeconds mod 60 keeps the fraction; the "00" format rounds it, so 59.6
-					// seconds shows as 60.
-					float ss = (float) this._currentCountdownTime.TotalSeconds % 60;
+					// Whole seconds, as for the minutes and hours, so the label never shows 60.
+					float ss = this._currentCountdownTime.Seconds;
 					
 					//update label
 					this._elapsedTimeLabel.text = this._textLabel + string.Format("{0:00}:", hh) + string.Format("{0:00}:{1:00}", mm, ss); 

@@ -240,11 +240,11 @@ public class TutorialPanel : MonoBehaviour
 		{
 			this.BackButton.gameObject.SetActive(true);
 			this.NextButton.gameObject.SetActive(true);
-			// Display_02 keeps the grid sprite set by display_01 or left by display_03.
 			this.HighlightIMG.gameObject.SetActive(true);
 			this.NumpadIMG.gameObject.SetActive(true);
 			this.NumpadIMG.spriteName = NUMPAD_TUTORIAL_02_SPRT;
 			this.TutorialDisplay.spriteName = TUTORIAL_TEXT_02_SPRT;
+			this.GridIMG.sprite2D = this.emptyBoxGridSprite;
 		} 
 		else if(this._viewState == VIEW_STATE_DISPLAY_03) 
 		{
@@ -267,6 +267,7 @@ public class TutorialPanel : MonoBehaviour
 			this.ShowErrorsButton.gameObject.SetActive(false);
 			this.RandomSolveButton.gameObject.SetActive(false);
 			this.EraserButton.gameObject.SetActive(false);
+			this.NumpadIMG.gameObject.SetActive(true);
 			
 			this.TutorialDisplay.spriteName = TUTORIAL_TEXT_04_SPRT;
 			this.GridIMG.sprite2D = this.filledBoxGridSprite;

@@ -59,10 +59,10 @@ public class UtilityHelper {
 
 		float elapsedSecs, elapsedMins, elapsedHrs;
 		// The value is built from the span's components, for example 90 minutes formats as
-		// 01:30:00.
+		// 01:30:00 and 25 hours as 25:00:00.
 		elapsedSecs = (float) elapsedTime.Seconds;
 		elapsedMins = (float) elapsedTime.Minutes;			
-		elapsedHrs = (float) elapsedTime.Hours;
+		elapsedHrs = (float) (elapsedTime.Days * 24 + elapsedTime.Hours);
 			
 		string hours = String.Format("{0:00}:", elapsedHrs);
 		string timer = hours + String.Format("{0:00}:{1:00}", elapsedMins, elapsedSecs);
@@ -90,7 +90,7 @@ public class UtilityHelper {
 		float elapsedSecs, elapsedMins, elapsedHrs;
 		elapsedSecs = (float) elapsedTime.Seconds;
 		elapsedMins = (float) elapsedTime.Minutes;			
-		elapsedHrs = (float) elapsedTime.Hours;
+		elapsedHrs = (float) (elapsedTime.Days * 24 + elapsedTime.Hours);
 			
 		string hours = String.Format("{0:00}:", elapsedHrs);
 		string timer = hours + String.Format("{0:00}:{1:00}", elapsedMins, elapsedSecs);
