@@ -76,7 +76,22 @@ public class BoardTests : PuzzleTest
         Do("tap SolveButton", "tap " + Cell(i));
         Assert.Equal(Solution(i), At(i).BoxValue);
         Assert.Equal(".", At(m2).BoxValue);
+
+        // The wrong digit sits in the first other block of the column and the reveal uses the digit
+        // up: clearing the wrong one gives the digit back to the numpad.
+        int y = Enumerable.Range(0, 81).First(k => At(k).BoxValue == "." && At(Twin(k)).BoxValue == "." && At(Wrong(k)).BoxValue == "." && Allowed(Wrong(k), Solution(k)));
+        string d = Solution(y);
+        Place(Wrong(y), d);
+        foreach (int k in Enumerable.Range(0, 81).Where(k => Solution(k) == d && k != y && k != Twin(y) && At(k).BoxValue == ".").ToList()) Place(k, d);
+        Do("tap SolveButton", "tap " + Cell(y));
+        Assert.Equal(".", At(Wrong(y)).BoxValue);
+        Assert.DoesNotContain(d, Get<NumPadPanel>("NumPadPanel").DisabledValues);
     }
+
+    // The cell of k's digit in the first other block of k's column of blocks, and the cell in that
+    // block's row and k's column.
+    static int Twin(int k) { return Enumerable.Range(0, 81).First(m => Solution(m) == Solution(k) && m % 9 / 3 == k % 9 / 3 && m / 27 == (k / 27 == 0 ? 1 : 0)); }
+    static int Wrong(int k) { return Twin(k) / 9 * 9 + k % 9; }
 
     static bool Allowed(int i, string d) { return !Enumerable.Range(0, 81).Any(k => Sees(i, k) && At(k).BoxValue == d); }
 

@@ -63,6 +63,15 @@ public class ModelTests : GameTest
         Assert.Equal(29, Model.UserGames.Count);
         Assert.Contains("0-Easy-28", Model.UserGames.Keys);
         Assert.DoesNotContain("0-Easy-29", Model.UserGames.Keys);
+
+        // A new game drops the one before only when it was never completed.
+        Assert.NotNull(Model.UserData);
+        Model.GameSetupData = new GameInfoVO("Hard", "5", System.DateTime.Now.ToString()) { TimeCompleted = "00:04:00" };
+        Model.GetNextGame("Hard");
+        Assert.Contains("0-Hard-5", Model.UserGames.Keys);
+        Model.GameSetupData = new GameInfoVO("Hard", "6", System.DateTime.Now.ToString());
+        Model.GetNextGame("Hard");
+        Assert.DoesNotContain("0-Hard-6", Model.UserGames.Keys);
     }
 
     [Fact]

@@ -24,6 +24,13 @@ public class PuzzleTests : PuzzleTest
         Do("wait 3");
         Assert.True(timer.CurrentTime >= before + 3);
         Assert.Empty(Debug.Errors);
+
+        // A menu scene opened without the ad manager still starts the puzzle.
+        Do("tap BackButton");
+        Object.Destroy(GameObject.FindGameObjectWithTag("AdManager"));
+        Do("scene " + GameController.SCENE_PUZZLE_MENU, "tap PlayNowButton", "tap Button_05");
+        Assert.Equal(GameController.SCENE_GAMEPLAY, EngineLoop.CurrentScene);
+        Assert.Empty(Debug.Errors);
     }
 
     [Fact]
@@ -99,6 +106,15 @@ public class PuzzleTests : PuzzleTest
         Assert.True(At(i).IsBoxCandidatesOn);
         Assert.True(At(i).hasCandidates());
         Do("tap " + Cell(i));
+        Assert.False(At(i).hasCandidates());
+
+        // A refused entry leaves the marked cell as it was, so one erase clears its marks.
+        Do("tap CandidateButton");
+        Place(i, WrongButAllowed(i));
+        Do("tap CandidateButton");
+        Place(i, At(Enumerable.Range(0, 81).First(k => Sees(i, k) && At(k).IsBoxFound)).BoxValue);
+        Assert.True(At(i).hasCandidates());
+        Do("tap EraserButton", "tap " + Cell(i));
         Assert.False(At(i).hasCandidates());
     }
 

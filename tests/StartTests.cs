@@ -11,5 +11,13 @@ public class StartTests : GameTest
         Assert.NotNull(Get<UIButton>("PlayAsGuestButton"));
         Assert.Contains("[billing] initialised: REMOVE_ADS", Device.Events);
         Assert.Empty(Debug.Errors);
+
+        // The intro scene opened without MainScene (no game controller) still sets itself up.
+        EngineLoop.Reset();
+        Scenes.Register();
+        EngineLoop.LoadScene(GameController.SCENE_INTRO);
+        Player.Run(Player.SETTLE);
+        Assert.Equal(1, Get<TweenAlpha>("PlayAsGuestButton").value);
+        Assert.Empty(Debug.Errors);
     }
 }
