@@ -1221,6 +1221,7 @@ public class HomeMenuMediator : BaseMediator, ISceneMediator
 
             AnalyticsServices.TrackEvent("ADS_SUPERSONIC_FAILED", null);
 
+            _gameController.PauseMusic(false);
             PlayCurrentGame();
         }
     }
