@@ -443,13 +443,20 @@ public class GameModel : Singleton<GameModel> {
         for(int i = 0; i < arrayGameVO.Length; ++i)
         {
             GameInfoVO gameVO = arrayGameVO[i];
-            // A game counts as complete if it has either a non-zero score or a completion time (00:00:00 is none).
-            if(gameVO.Score != GameInfoVO.SCORE_ZERO || (UtilityHelper.NormalNull(gameVO.TimeCompleted) != string.Empty && gameVO.TimeCompleted != "00:00:00"))
+            if(IsGameComplete(gameVO))
             {
                 completeGames++;
             }
         }
         _completeGameCount = completeGames;
+    }
+
+    /// <summary>
+    /// A game counts as complete if it has either a non-zero score or a completion time (00:00:00 is none).
+    /// </summary>
+    private static bool IsGameComplete(GameInfoVO gameVO)
+    {
+        return gameVO.Score != GameInfoVO.SCORE_ZERO || (UtilityHelper.NormalNull(gameVO.TimeCompleted) != string.Empty && gameVO.TimeCompleted != "00:00:00");
     }
 
     public List<string> AchievementIDQueue
@@ -728,8 +735,7 @@ public class GameModel : Singleton<GameModel> {
             
             GameSetupData = _gameSetupData;
 
-            // Only a game that SetCompletedGameCount does not count as complete is dropped.
-            if (_gameSetupData.Score == GameInfoVO.SCORE_ZERO && (UtilityHelper.NormalNull(_gameSetupData.TimeCompleted) == string.Empty || _gameSetupData.TimeCompleted == "00:00:00"))
+            if (!IsGameComplete(_gameSetupData))
             {
                 RemoveGameData(_gameSetupData);
             }
