@@ -397,7 +397,7 @@ public class BestTimesMediator : BaseMediator, ISceneMediator
         if (_orientationMgr.IsHorizontal)
         {
             SetTweenPosition(BackButton.gameObject, -383, 348);
-            SetTweenPosition(SoundToggle.gameObject, (float)482, (float)348);
+            SetTweenPosition(SoundToggle.gameObject, 482f, 348f);
 
             SetTweenPosition(ScoresBackground.gameObject, 49, -79);
             SetTweenPosition(ScoreboardForegroundPanel.gameObject, 49, -52);
@@ -441,7 +441,7 @@ public class BestTimesMediator : BaseMediator, ISceneMediator
         else
         {
             SetTweenPosition(BackButton.gameObject, -439, 370);
-            SetTweenPosition(SoundToggle.gameObject, (float)431, (float)370);
+            SetTweenPosition(SoundToggle.gameObject, 431f, 370f);
 
             SetTweenPosition(ScoresBackground.gameObject, 0, -72);
             SetTweenPosition(ScoreboardPanel.gameObject, -30, 112);

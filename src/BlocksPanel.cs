@@ -723,7 +723,7 @@ public class BlocksPanel : MonoBehaviour {
         int iterationCounter = 0;
         // Caps the number of random draws so the loop ends on a board with no box left to solve.
         // The draw that reaches the cap is still processed, and it may solve a box.
-        int iterationLimit = 81;
+        int iterationLimit = GameDataManager.GetNumBoxes();
         while (!solutionFound) {
             boxIndex = Random.Range (0, GameDataManager.GetNumBoxes ());
             box = GetBox (boxIndex);

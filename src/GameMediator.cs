@@ -766,7 +766,7 @@ public class GameMediator:BaseMediator, ISceneMediator
 			ForegroundNumpadBorder.spriteName = NUMPAD_FOREGROUND_PORTRAIT; // swap asset depending on the orientation, due to shadow offset.
 
 			SetTweenPosition(TutorialWindowPanel.InstructionWindow.gameObject, 411f, 188f); 	// need odd plate sizings
-			SetSize(TutorialWindowPanel.HighlightIMG, (int)(302), (int)(304));
+			SetSize(TutorialWindowPanel.HighlightIMG, 302, 304);
 			
 			if(_orientationMgr.ScreenAspectRatio == OrientationManager.SCREEN_RATIO_1_5 || _orientationMgr.ScreenAspectRatio == OrientationManager.SCREEN_RATIO_1_3)
 			{
@@ -1512,7 +1512,7 @@ public class GameMediator:BaseMediator, ISceneMediator
 	        {
 	            if(valueList[j] != null)
 	            {
-	                strList = (string)valueList[j];
+	                strList = valueList[j];
 
 	                if(strCheckValue == strList)
 	                {
@@ -1525,7 +1525,7 @@ public class GameMediator:BaseMediator, ISceneMediator
 	    // left over values must be removed from the list
 	    for(int k = 0; k < valueList.Count; k++)
 	    {
-	        strList = (string)valueList[k];
+	        strList = valueList[k];
 
 	        ToggleNumPadButton(strList);
 	    }
@@ -1927,10 +1927,10 @@ public class GameMediator:BaseMediator, ISceneMediator
 		// verify completion achievements
 		string[] arrCompletes = _currentUser.GameCountList.Split(',');
 
-		var count_EASY = System.Convert.ToInt16(((string)arrCompletes[0].Split('=')[1]).ToString());
-		var count_MED = System.Convert.ToInt16(((string)arrCompletes[1].Split('=')[1]).ToString());
-		var count_HARD = System.Convert.ToInt16(((string)arrCompletes[2].Split('=')[1]).ToString());
-		var count_MASTER = System.Convert.ToInt16(((string)arrCompletes[3].Split('=')[1]).ToString());
+		var count_EASY = System.Convert.ToInt16(arrCompletes[0].Split('=')[1]);
+		var count_MED = System.Convert.ToInt16(arrCompletes[1].Split('=')[1]);
+		var count_HARD = System.Convert.ToInt16(arrCompletes[2].Split('=')[1]);
+		var count_MASTER = System.Convert.ToInt16(arrCompletes[3].Split('=')[1]);
 
 		var count_SUM = count_EASY + count_MED + count_HARD + count_MASTER;
 

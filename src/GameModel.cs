@@ -596,7 +596,7 @@ public class GameModel : Singleton<GameModel> {
     {
         if (!object.ReferenceEquals(_userData, null))
         {
-            PlayerPrefs.SetString("SudokuUser", JsonUtility.ToJson(_userData).ToString());
+            PlayerPrefs.SetString("SudokuUser", JsonUtility.ToJson(_userData));
         }
         else
         {
@@ -1030,7 +1030,7 @@ public class GameModel : Singleton<GameModel> {
 
         foreach (KeyValuePair<string, GameInfoVO> pair in d)
         {
-            s = JsonUtility.ToJson(pair.Value).ToString();
+            s = JsonUtility.ToJson(pair.Value);
             // Entries are written as key*json joined by @, and the parser splits on both
             // characters. Keys and JSON must therefore never contain '*' or '@'.
             builder.Append(pair.Key).Append("*").Append(s).Append("@");
@@ -1072,7 +1072,7 @@ public class GameModel : Singleton<GameModel> {
             // saved string.
             BoxDataVO test = array[i] == null ? new BoxDataVO(".", false, string.Empty, 0) : array[i];
 
-            string arrayString = JsonUtility.ToJson(test).ToString();
+            string arrayString = JsonUtility.ToJson(test);
             builder.Append(arrayString).Append("#");
         }
 

@@ -321,7 +321,7 @@ public class NumPadPanel : MonoBehaviour
     bool isValueDisabled (string valueButtonName)
     {
         bool isValueDisabled = false;
-        var disabledArray = _disabledValues.ToString().ToCharArray();
+        var disabledArray = _disabledValues.ToCharArray();
 
         for(var incNum = 0; incNum < disabledArray.Length; incNum++)
         {

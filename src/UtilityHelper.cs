@@ -60,9 +60,9 @@ public class UtilityHelper {
 		float elapsedSecs, elapsedMins, elapsedHrs;
 		// The value is built from the span's components, for example 90 minutes formats as
 		// 01:30:00 and 25 hours as 25:00:00.
-		elapsedSecs = (float) elapsedTime.Seconds;
-		elapsedMins = (float) elapsedTime.Minutes;			
-		elapsedHrs = (float) (elapsedTime.Days * 24 + elapsedTime.Hours);
+		elapsedSecs = elapsedTime.Seconds;
+		elapsedMins = elapsedTime.Minutes;			
+		elapsedHrs = elapsedTime.Days * 24 + elapsedTime.Hours;
 			
 		string hours = String.Format("{0:00}:", elapsedHrs);
 		string timer = hours + String.Format("{0:00}:{1:00}", elapsedMins, elapsedSecs);
@@ -88,9 +88,9 @@ public class UtilityHelper {
 
 	public static string SetTimeFormat(TimeSpan elapsedTime) {		
 		float elapsedSecs, elapsedMins, elapsedHrs;
-		elapsedSecs = (float) elapsedTime.Seconds;
-		elapsedMins = (float) elapsedTime.Minutes;			
-		elapsedHrs = (float) (elapsedTime.Days * 24 + elapsedTime.Hours);
+		elapsedSecs = elapsedTime.Seconds;
+		elapsedMins = elapsedTime.Minutes;			
+		elapsedHrs = elapsedTime.Days * 24 + elapsedTime.Hours;
 			
 		string hours = String.Format("{0:00}:", elapsedHrs);
 		string timer = hours + String.Format("{0:00}:{1:00}", elapsedMins, elapsedSecs);
