@@ -2026,7 +2026,7 @@ public class GameMediator:BaseMediator, ISceneMediator
 			_gameController.DisplayAchievementPanel(GameModel.GAME_ACHIEVE_SOLVED_125_PUZZLES);
 		}
 
-		if(totalPuzzles >= 250 && !_gameController.CheckAchievementComplete(GameModel.GAME_ACHIEVE_SOLVED_250_PUZZLES))
+		if(totalPuzzles >= ACHIEVEMENTS_250 && !_gameController.CheckAchievementComplete(GameModel.GAME_ACHIEVE_SOLVED_250_PUZZLES))
 		{
 			isAchievementTotalPuzzleComplete = true;
 			_gameController.DisplayAchievementPanel(GameModel.GAME_ACHIEVE_SOLVED_250_PUZZLES);
@@ -2046,7 +2046,7 @@ public class GameMediator:BaseMediator, ISceneMediator
 		bool isAchievementEasyComplete = false;
 
 		//spr - ensure taht the achievement will not be set more than once
-		if(easyCount >= 5 && !_gameController.CheckAchievementComplete(GameModel.GAME_ACHIEVE_SOLVED_EASY_005))
+		if(easyCount >= ACHIEVEMENTS_5 && !_gameController.CheckAchievementComplete(GameModel.GAME_ACHIEVE_SOLVED_EASY_005))
 		{
 			isAchievementEasyComplete = true;
 			_gameController.DisplayAchievementPanel(GameModel.GAME_ACHIEVE_SOLVED_EASY_005);
@@ -2090,7 +2090,7 @@ public class GameMediator:BaseMediator, ISceneMediator
 		bool isAchievementMedComplete = false;
 
 		//spr - ensure taht the achievement will not be set more than once
-		if(medCount >= 5 && !_gameController.CheckAchievementComplete(GameModel.GAME_ACHIEVE_SOLVED_MED_005))
+		if(medCount >= ACHIEVEMENTS_5 && !_gameController.CheckAchievementComplete(GameModel.GAME_ACHIEVE_SOLVED_MED_005))
 		{
 			isAchievementMedComplete = true;
 			_gameController.DisplayAchievementPanel(GameModel.GAME_ACHIEVE_SOLVED_MED_005);
@@ -2134,7 +2134,7 @@ public class GameMediator:BaseMediator, ISceneMediator
 		bool isAchievementHardComplete = false;
 
 		//spr - ensure taht the achievement will not be set more than once
-		if(hardCount >= 5 && !_gameController.CheckAchievementComplete(GameModel.GAME_ACHIEVE_SOLVED_HARD_005))
+		if(hardCount >= ACHIEVEMENTS_5 && !_gameController.CheckAchievementComplete(GameModel.GAME_ACHIEVE_SOLVED_HARD_005))
 		{
 			isAchievementHardComplete = true;
 			_gameController.DisplayAchievementPanel(GameModel.GAME_ACHIEVE_SOLVED_HARD_005);
@@ -2178,7 +2178,7 @@ public class GameMediator:BaseMediator, ISceneMediator
 		bool isAchievementExpertComplete = false;
 
 		//spr - ensure taht the achievement will not be set more than once
-		if(expertCount >= 5 && !_gameController.CheckAchievementComplete(GameModel.GAME_ACHIEVE_SOLVED_EXPERT_005))
+		if(expertCount >= ACHIEVEMENTS_5 && !_gameController.CheckAchievementComplete(GameModel.GAME_ACHIEVE_SOLVED_EXPERT_005))
 		{
 			isAchievementExpertComplete = true;
 			_gameController.DisplayAchievementPanel(GameModel.GAME_ACHIEVE_SOLVED_EXPERT_005);

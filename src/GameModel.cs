@@ -1070,7 +1070,7 @@ public class GameModel : Singleton<GameModel> {
         {
             // Null boxes are written as a "." placeholder so every position keeps its slot in the
             // saved string.
-            BoxDataVO test = array[i] == null ? new BoxDataVO(".", false, string.Empty, 0) : array[i];
+            BoxDataVO test = array[i] == null ? new BoxDataVO(GameDataManager.GetBlank(), false, string.Empty, 0) : array[i];
 
             string arrayString = JsonUtility.ToJson(test);
             builder.Append(arrayString).Append("#");
