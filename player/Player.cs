@@ -154,9 +154,9 @@ public static class Player
             string v = box.BoxValue;
             sb.Append(v == GameDataManager.GetBlank() ? " . " : box.IsBoxFound ? " " + v + " " : "(" + v + ")");
             if (box.IsIncorrect && v != GameDataManager.GetBlank()) sb.Append('!');
-            if (i % 9 == 8) sb.AppendLine();
-            var shown = box.IsBoxCandidatesOn ? Enumerable.Range(1, 9).Where(n => box.HasCandidate(n.ToString())).ToList() : new List<int>();
-            if (shown.Count > 0) marks.Add("r" + (i / 9) + "c" + (i % 9) + "=" + string.Join("", shown));
+            if (i % GameDataManager.NUM_GAME_COLS == GameDataManager.NUM_GAME_COLS - 1) sb.AppendLine();
+            var shown = box.IsBoxCandidatesOn ? Enumerable.Range(1, GameDataManager.NUM_GAME_COLS).Where(n => box.HasCandidate(n.ToString())).ToList() : new List<int>();
+            if (shown.Count > 0) marks.Add("r" + (i / GameDataManager.NUM_GAME_COLS) + "c" + (i % GameDataManager.NUM_GAME_COLS) + "=" + string.Join("", shown));
         }
         if (marks.Count > 0) sb.AppendLine("candidates: " + string.Join(" ", marks));
     }

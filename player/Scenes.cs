@@ -169,7 +169,7 @@ public static class Scenes
         box.gameObject.AddComponent<UISprite>();
         box.gameObject.AddComponent<UIEventTrigger>();
         var candidates = (UITable)typeof(Box).GetField("boxCandidates", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(box);
-        for (int i = 1; i <= 9; i++) Candidate("c" + i, candidates.transform);
+        for (int i = 1; i <= GameDataManager.NUM_GAME_COLS; i++) Candidate("c" + i, candidates.transform);
         Template(m.BlocksPanel.blockTemplate, templates).gameObject.AddComponent<UITable>();
 
         var button = Template(m.NumPadPanel.numPadButton, templates);
