@@ -693,8 +693,7 @@ public class BlocksPanel : MonoBehaviour {
     // Verify a box for error against the Solution.
     public bool VerifyBoxForError (Box currentbox) {
         // Given boxes are never reported as errors.
-        bool isboxfound = currentbox.IsBoxFound;
-        if(isboxfound)
+        if(currentbox.IsBoxFound)
             return false;
 
         Block currentBlock = currentbox.BoxBlock;

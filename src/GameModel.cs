@@ -1036,9 +1036,7 @@ public class GameModel : Singleton<GameModel> {
             builder.Append(pair.Key).Append("*").Append(s).Append("@");
         }
 
-        string test = builder.ToString();
-        test = test.TrimEnd('@');
-        return test;
+        return builder.ToString().TrimEnd('@');
     }
 
     public Dictionary<string, GameInfoVO> ConvertStringToGameVO(string s)
@@ -1070,15 +1068,13 @@ public class GameModel : Singleton<GameModel> {
         {
             // Null boxes are written as a "." placeholder so every position keeps its slot in the
             // saved string.
-            BoxDataVO test = array[i] == null ? new BoxDataVO(GameDataManager.GetBlank(), false, string.Empty, 0) : array[i];
+            BoxDataVO boxData = array[i] == null ? new BoxDataVO(GameDataManager.GetBlank(), false, string.Empty, 0) : array[i];
 
-            string arrayString = JsonUtility.ToJson(test);
+            string arrayString = JsonUtility.ToJson(boxData);
             builder.Append(arrayString).Append("#");
         }
 
-        string tempString = builder.ToString();
-        tempString = tempString.TrimEnd('#');
-        return tempString;
+        return builder.ToString().TrimEnd('#');
     }
 
     public BoxDataVO[] ConvertStringToBoxDataVO(string arrayString)
