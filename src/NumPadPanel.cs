@@ -266,22 +266,22 @@ public class NumPadPanel : MonoBehaviour
     // This is to handle when pressed button that sets them in "all" state.
     void UpdateNumpadButtons()
     {
-        UIToggle nragToggle;
-        UILabel nragLabel;
+        UIToggle buttonToggle;
+        UILabel buttonLabel;
         var arrayList = _numPad.GetChildList();
 
         for (var cellInc = 0; cellInc < arrayList.Count; cellInc++)
         {
-            nragToggle = arrayList[cellInc].GetComponent<UIToggle>();
-            nragLabel = arrayList[cellInc].GetComponentInChildren<UILabel>();
+            buttonToggle = arrayList[cellInc].GetComponent<UIToggle>();
+            buttonLabel = arrayList[cellInc].GetComponentInChildren<UILabel>();
 
             if(_disabledValues.Length > 0)
             {
                 // Handle disabled text color
-                if(isValueDisabled(nragToggle.gameObject.name))
+                if(isValueDisabled(buttonToggle.gameObject.name))
                 {
                     
-                    nragLabel.color = ALL_SELECTED_TEXT_COLOR;
+                    buttonLabel.color = ALL_SELECTED_TEXT_COLOR;
                 }
                 else
                 {
@@ -290,9 +290,9 @@ public class NumPadPanel : MonoBehaviour
                     //  Can't use a nested else here.
                     // Just covering the clear button, since if you starts using unite
                     //  all selection needs to go away.
-                    if (nragLabel.color == ALL_SELECTED_TEXT_COLOR)
+                    if (buttonLabel.color == ALL_SELECTED_TEXT_COLOR)
                     {
-                        nragLabel.color = NOT_SELECTED_TEXT_COLOR;
+                        buttonLabel.color = NOT_SELECTED_TEXT_COLOR;
 
                     }
                     
@@ -307,9 +307,9 @@ public class NumPadPanel : MonoBehaviour
                 //  Can't use a nested else here.
                 // Just covering the clear button, since if you starts using unite
                 //  all selection needs to go away.
-                if(nragLabel.color == ALL_SELECTED_TEXT_COLOR)
+                if(buttonLabel.color == ALL_SELECTED_TEXT_COLOR)
                 {
-                    nragLabel.color = NOT_SELECTED_TEXT_COLOR;
+                    buttonLabel.color = NOT_SELECTED_TEXT_COLOR;
                     
                 }
             }
@@ -338,28 +338,28 @@ public class NumPadPanel : MonoBehaviour
     void SetTextColor()
     {   
 
-        UIToggle nragToggle;
-        UILabel nragLabel;
+        UIToggle buttonToggle;
+        UILabel buttonLabel;
         var arrayList = _numPad.GetChildList();
         
 
         for (var cellInc = 0; cellInc < arrayList.Count; cellInc++)
         {
-            nragToggle = arrayList[cellInc].GetComponent<UIToggle>();
-            nragLabel = arrayList[cellInc].GetComponentInChildren<UILabel>();
+            buttonToggle = arrayList[cellInc].GetComponent<UIToggle>();
+            buttonLabel = arrayList[cellInc].GetComponentInChildren<UILabel>();
 
-            if(isValueDisabled(nragToggle.gameObject.name))
+            if(isValueDisabled(buttonToggle.gameObject.name))
             {
-                nragLabel.color = ALL_SELECTED_TEXT_COLOR;
+                buttonLabel.color = ALL_SELECTED_TEXT_COLOR;
             }
-            else if(nragToggle.value == true)
+            else if(buttonToggle.value == true)
             {
-                nragLabel.color = SELECTED_TEXT_COLOR;
+                buttonLabel.color = SELECTED_TEXT_COLOR;
                 
             }
             else
             {
-                nragLabel.color = NOT_SELECTED_TEXT_COLOR;
+                buttonLabel.color = NOT_SELECTED_TEXT_COLOR;
             }
 
             
@@ -455,8 +455,8 @@ public class NumPadPanel : MonoBehaviour
 
     public void ClearSelection( bool isAllSelected = false )
     {
-        UIToggle nragToggle;
-        UILabel nragLabel;
+        UIToggle buttonToggle;
+        UILabel buttonLabel;
         var numOfArray = GameDataManager.NUM_GAME_COLS;
 
         // Uses the cached list, so SetupInit must have run; it must hold NUM_GAME_COLS entries.
@@ -465,25 +465,25 @@ public class NumPadPanel : MonoBehaviour
             //Issue: _numPad.children[cellInc].GetComponent<UIToggle>()
             //SOLUTION: need neighborhood indices.
 
-            nragToggle = _numpadButtonList[cellInc].GetComponent<UIToggle>();
-            nragLabel = _numpadButtonList[cellInc].GetComponentInChildren<UILabel>();
+            buttonToggle = _numpadButtonList[cellInc].GetComponent<UIToggle>();
+            buttonLabel = _numpadButtonList[cellInc].GetComponentInChildren<UILabel>();
 
-            nragToggle.value = false; // issue here in next gen
+            buttonToggle.value = false; // issue here in next gen
 
             //need to wait a bit before setting current back to null
-            if (nragToggle.value == true)
+            if (buttonToggle.value == true)
             {
 
                 if (isAllSelected)
                 {
-                    nragLabel.color = ALL_SELECTED_TEXT_COLOR;
+                    buttonLabel.color = ALL_SELECTED_TEXT_COLOR;
                 }
                 else
                 {
-                    nragLabel.color = NOT_SELECTED_TEXT_COLOR;
+                    buttonLabel.color = NOT_SELECTED_TEXT_COLOR;
                 }
-                nragToggle.optionCanBeNone = true;
-                currentToggleReference = nragToggle;
+                buttonToggle.optionCanBeNone = true;
+                currentToggleReference = buttonToggle;
             }
             
 
